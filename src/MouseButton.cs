@@ -1,0 +1,7 @@
+public class MouseButton
+{
+	
+	public const int LEFT_BUTTON = 0;
+	public const int MIDDLE_BUTTON = 1;
+	public const int RIGHT_BUTTON = 2;
+}

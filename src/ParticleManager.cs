@@ -1,0 +1,35 @@
+using UnityEngine;
+using branoren;
+using System.Collections.Generic;
+
+public class ParticleManager : MonoBehaviour
+{
+	/// <summary>
+	/// Not read by any code in this class.
+	/// </summary>
+	public const int PARTICLE_COUNT = 8;
+	
+	private List<ParticleSystem> particleList = new List<ParticleSystem>();
+	
+	private static ParticleManager _instance = null;
+	public static ParticleManager instance
+	{
+		get
+		{
+			if (_instance != null) return _instance;
+			throw new UnityException("ParticleManager instance is not initialized.");
+		}
+	}
+	
+	public void Awake()
+	{
+		_instance = this;
+	}
+	
+	/// <summary>
+	/// Has an empty body, so callers get no particle effect from it.
+	/// </summary>
+	public void play(string name, Vector3 position, Quaternion rotation)
+	{
+	}
+}
