@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DG.Tweening;
 
 [AddComponentMenu("Scripts/Controls/InAppPurchaseMenu")]
 public class InAppPurchaseMenu : MenuBase

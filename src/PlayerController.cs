@@ -11,6 +11,14 @@ public class PlayerController : ObjectBase
 	public float level { get { return _level; } }
 	
 
+	/// <summary>
+	/// Player states beside ObjectBase's; die() sets Dead.
+	/// </summary>
+	public class State
+	{
+		public const int Dead = 101;
+	}
+
 	public const int ANIM_STATE_MOVE = 0x1;
 	public const int ANIM_STATE_FLY = 0x2;
 	public const int ANIM_STATE_COMPACT = 0x3;
