@@ -60,7 +60,7 @@ public class FallingManager : ObjectManager
 			Transform child = obstaclesTransform.GetChild(i);
 			FallingController fallingController = child.GetComponent<FallingController>();
 			// The type attribute holds the component's ToString text.
-			string item = "<obstacle type=\"" + fallingController + "\" pos=\"" + child.localPosition + "\" rot=\"" + child.localRotation + "\" vel=\"" + child.GetComponent<Rigidbody>().velocity + "\"</item>\n";
+			string item = "<obstacle type=\"" + fallingController + "\" pos=\"" + child.localPosition + "\" rot=\"" + child.localRotation + "\" vel=\"" + child.GetComponent<Rigidbody>().velocity + "\"></obstacle>\n";
 			result += item;
 		}
 		result += "</obstacleList>";
