@@ -121,14 +121,23 @@ public class InAppPurchaseMenu : MenuBase
 
     public void continueButtonClick()
     {
+        storeKitEventListener.dispatchEvent(new InAppPurchaseEvent(InAppPurchaseEvent.UPGRADE_ERROR));
     }
 
     public void restoreButtonClick()
     { 
+        if (!storeKitEventListener.restore())
+        {
+            showAlert("No purchase to restore.", true);
+        }
     }
 
     public void upgradeButtonClick()
     {
+        if (!storeKitEventListener.purchase())
+        {
+            showAlert("The upgrade was not purchased.", true);
+        }
     }
 
     // Update is called once per frame

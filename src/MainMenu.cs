@@ -498,8 +498,15 @@ public class MainMenu : MenuBase
 		label_music.text = m_label;
 	}
 
+	/// <summary>
+	/// A restored upgrade lifts the demo limit and saves it, as a completed purchase does in game.
+	/// </summary>
 	public void restoreButtonClick()
 	{
+		if (AppStore.restore(StoreKitDecorator.PRODUCT_UPGRADE))
+		{
+			SettingManager.scoreDemoLimiter = -1.0F; SettingManager.flush();
+		}
 	}
 
 	/// <summary>

@@ -139,9 +139,6 @@ public class SettingManager
 		{
 			scoreDemoLimiter = SharedObject.getFloat("score_demo_limiter", 0f);
 			
-			// This assignment replaces the stored value, so returning sessions always use 1250.
-			scoreDemoLimiter = 1250f;
-			
 			playerLastName = SharedObject.getString("name_last", string.Empty);
 			fxEnabled = SharedObject.getBool("fx", true);
 			musicEnabled = SharedObject.getBool("music", true);
