@@ -51,7 +51,7 @@ namespace UnityEngine
 
 	public static class Social
 	{
-		public static ISocialPlatform Active { get; set; }
+		public static ISocialPlatform Active { get; set; } = new Local();
 
 		public static ILocalUser localUser
 		{
@@ -82,5 +82,27 @@ namespace UnityEngine
 		{
 			Active.ShowLeaderboardUI();
 		}
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	/// <summary>
+	/// The platform in force until another is made active: nobody signs in and every report answers false.
+	/// </summary>
+	public class Local : ISocialPlatform, ILocalUser
+	{
+		public ILocalUser localUser { get { return this; } }
+		public bool authenticated { get { return false; } }
+		public string userName { get { return string.Empty; } }
+		public string id { get { return string.Empty; } }
+		public void Authenticate(Action<bool> callback) { callback(false); }
+		public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
+		public void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }
+		public IAchievement CreateAchievement() { return null; }
+		public ILeaderboard CreateLeaderboard() { return null; }
+		public void ShowAchievementsUI() { }
+		public void ShowLeaderboardUI() { }
 	}
 }
