@@ -206,6 +206,7 @@ public class PauseMenu : MenuBase
 		title = "Tutorial";
 		titleTransform.gameObject.SetActive(true);
 		tutorialTransform.gameObject.SetActive(true);
+		currentPage = Page.Tutorial;
 		tutorialPageIndex = 1;
 		showTutorialNext();
 	}
@@ -233,6 +234,7 @@ public class PauseMenu : MenuBase
 			pauseGame = false;
 			SettingManager.tutorialEnabled = false;
 			SettingManager.firstSession = false;
+			currentPage = Page.Main;
 			showGameMenu();
 			// If the sound has stopped...
 			if (!SoundPlayer.instance.isPlaying("mainTheme", 0))
