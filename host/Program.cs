@@ -170,6 +170,10 @@ public static class Commands
 		}
 		BindingFlags flags = BindingFlags.Public | BindingFlags.Static | (instance != null ? BindingFlags.Instance : 0);
 		object[] args = words.Select(Parse).ToArray();
+		if (type == typeof(SettingManager) && name == "scoreDemoLimiter" && args.Length > 0)
+		{
+			return "error: the demo limit is lifted by the store alone";
+		}
 
 		foreach (MethodInfo method in type.GetMethods(flags).Where(m => m.Name == name))
 		{
