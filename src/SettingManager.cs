@@ -113,6 +113,7 @@ public class SettingManager
 		VERSION = version;
 		// Runs before loading so every slot exists when the loop below fills it.
 		resetScores();
+		initialized = true;
 
 		// Determine is the version exists in prefs. 
 		// No? Then this is the first entry.
@@ -154,8 +155,6 @@ public class SettingManager
 				scoreList[i].score = score;
 			}
 		}
-		
-		initialized = true;
 	}
 	
 	static public bool reachHighScore()
