@@ -137,6 +137,9 @@ public class SkyscraperController:MonoBehaviour
 	
 	public void Start()
 	{
+		// The rows below read the score and the demo limit, so the settings are loaded first.
+		SettingManager.init(1.0f);
+		
 		// vSyncCount has to be 0, otherwise Unity ignores targetFrameRate.
 		Application.targetFrameRate = 60;
 		QualitySettings.vSyncCount = 0;
