@@ -108,11 +108,11 @@ public static class Scenes
 		Sprite(Make("shadow", avatar));
 		Make("particleRocket", avatar).AddComponent<ParticleSystem>();
 
-		// Rows are recycled 6 below the collector and the newest sits about 26 above it; the box reaches past both,
-		// so what leaves it has fallen, or been thrown, out of play.
+		// Rows are recycled 6 below the collector and the newest sits about 26 above it; the box reaches past both (and the
+		// first border at -12), so what leaves it has fallen, or been thrown, out of play.
 		GameObject collector = Make("objectCollector", tower);
 		collector.AddComponent<ObjectCollector>();
-		Box(collector, new Vector3(0, 12, 0), new Vector3(60, 40, 20), true);
+		Box(collector, new Vector3(0, 10, 0), new Vector3(60, 48, 20), true);
 
 		// Columns sit at x 0..8 in a row: the items shift them to centre the tower on the player.
 		Make("items", tower, -4, 0, 0);
