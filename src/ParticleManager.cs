@@ -27,9 +27,14 @@ public class ParticleManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Has an empty body, so callers get no particle effect from it.
+	/// Takes the named instance from ObjectPool, puts it at the position and rotation and plays its
+	/// ParticleSystem; ParticleSystemAutoDestroy returns it to the pool.
 	/// </summary>
 	public void play(string name, Vector3 position, Quaternion rotation)
 	{
+		GameObject particle = ObjectPool.getInstance(name);
+		particle.transform.position = position;
+		particle.transform.rotation = rotation;
+		particle.GetComponent<ParticleSystem>().Play();
 	}
 }
