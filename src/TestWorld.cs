@@ -31,6 +31,8 @@ public class TestWorld : MonoBehaviour
 		// Ticks every 250 ms and stops after seven ticks.
 		bonusDisappearTimer = new Timer(250, 7);
 		bonusDisappearTimer.addEventListener ("timer", eventBonusDisappearTimer);
+		bonusDisappearTimer.addEventListener ("timerComplete", eventBonusDisappearTimerComplete);
+		bonusDisappearTimer.start ();
 
 	}
 
