@@ -54,7 +54,7 @@ namespace branoren {
 					result=Mathf.Lerp((float) valueFrom, (float) valueTo, counter);
 				}
 				else {
-					result=Mathf.Lerp((int) valueFrom, (int) valueTo, counter);
+					result=(int) Mathf.Lerp((int) valueFrom, (int) valueTo, counter);
 				}
 
 				tweenCallback(result);
