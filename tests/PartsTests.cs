@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using branoren;
+using Xunit;
+
+public class PartsTests
+{
+	[Fact]
+	public void soundPlayerPlaysOnChannelsLoopsPausesAndSetsVolumes()
+	{
+		Harness.startGame();
+		SoundPlayer sound = SoundPlayer.instance;
+		for (int i = 0; i < 4; i++)
+		{
+			Assert.Equal(i, sound.play("bonusHit"));
+			Engine.Frames(1);
+		}
+		Assert.True(sound.stop("bonusHit", 0));
+		Assert.Equal(0, sound.play("bonusHit"));
+		Assert.Equal(1, sound.play("bonusHit"));
+		sound.play("drawerOpen", true);
+		Engine.Frames(40);
+		Assert.False(sound.isPlaying("bonusHit", 1));
+		Assert.True(sound.isPlaying("drawerOpen"));
+		AudioSource loop = sound.GetComponents<AudioSource>().First(s => s.clip.name == "drawerOpen");
+		Assert.True(sound.pause("drawerOpen"));
+		float at = loop.time;
+		Engine.Frames(5);
+		Assert.False(sound.isPlaying("drawerOpen"));
+		Assert.Equal(0, sound.play("drawerOpen", true));
+		Assert.True(at > 0f && loop.time == at && loop.isPlaying);
+		sound.setVolume("drawerOpen", 0.5f);
+		Assert.Equal(0.5f * 0.35f, sound.getVolume("drawerOpen"), 5);
+		sound.setVolumeByGroup("sound", 0.2f);
+		Assert.Equal(0.2f, sound.getVolume("drawerOpen"));
+		Assert.Throws<UnityException>(() => sound.play("noSuchSound"));
+	}
+
+	[Fact]
+	public void volumesFollowTheSettingsAndReloadingTheGameThrowsNothing()
+	{
+		Harness.startGame();
+		Assert.Equal(0.45f, SoundPlayer.instance.getVolume("mainTheme"));
+		Assert.Equal(0.35f, SoundPlayer.instance.getVolumeByGroup("sound"));
+		SettingManager.musicEnabled = false;
+		SettingManager.soundEnabled = false;
+		Application.LoadLevel(1);
+		Engine.Frames(2);
+		Application.LoadLevel(1);
+		Engine.Frames(2);
+		Assert.Same(Harness.find<SoundPlayer>(), SoundPlayer.instance);
+		Assert.Same(Harness.find<TimerSingleton>(), TimerSingleton.instance);
+		Assert.True(SoundPlayer.instance.isPlaying("mainTheme"));
+		Assert.Equal(0f, SoundPlayer.instance.getVolume("mainTheme"));
+		Assert.Equal(0f, SoundPlayer.instance.getVolumeByGroup("sound"));
+	}
+
+	[Fact]
+	public void cloudsDriftAndReturnLightFadesInAndFlickersParticlesReturnAfterASecond()
+	{
+		Harness.startGame(1);
+		Light light = Harness.find<Light>();
+		Assert.True(light.intensity < 0.05f);
+		CloudManager clouds = Harness.find<CloudManager>();
+		Transform cloud = clouds.transform.GetChild(0);
+		Vector3 start = cloud.localPosition;
+		bool[] lines = (bool[])Harness.get(clouds, "clouds");
+		int line = (int)(start.y + 11) / 2;
+		ParticleManager.instance.play("CollisionParticle", new Vector3(1, 2, 3), Quaternion.identity);
+		GameObject particle = Engine.sceneObjects.First(o => o.name == "CollisionParticle" && o.activeInHierarchy);
+		Assert.True(particle.transform.position == new Vector3(1, 2, 3));
+		Assert.True(particle.GetComponent<ParticleSystem>().isPlaying);
+		List<float> intensities = new List<float>();
+		for (int i = 0; i < 100; i++)
+		{
+			Engine.Frames(1);
+			intensities.Add(light.intensity);
+		}
+		Assert.False(particle.activeSelf);
+		Assert.True(intensities.Max() > 1.5f && intensities.Skip(50).Min() < 0.5f);
+		Assert.True(cloud.localPosition.x > start.x && cloud.localPosition.y == start.y && lines[line]);
+		cloud.localPosition = new Vector3(15.99f, start.y, 0);
+		Engine.Frames(1);
+		Assert.False(cloud.gameObject.activeSelf);
+		Assert.Equal("objectPool", cloud.parent.name);
+		Assert.False(lines[line]);
+	}
+
+	[Fact]
+	public void twoRowsFromOnePooledPrefabKeepTheirOwnCountsAndItems()
+	{
+		Harness.startGame(1);
+		List<SkyscraperRowCompound> rows = Engine.sceneObjects.Select(o => o.GetComponent<SkyscraperRowCompound>()).Where(r => r != null && r.gameObject.activeInHierarchy).ToList();
+		Assert.Equal(14, rows.Count);
+		Assert.NotSame(rows[0].itemCounts, rows[1].itemCounts);
+		foreach (SkyscraperRowCompound row in rows)
+		{
+			Assert.Equal(5, row.itemCounts.Sum());
+			Assert.All((SkyscraperElement[])Harness.get(row, "items"), item => Assert.Same(row.transform, item.transform.parent));
+		}
+	}
+
+	[Fact]
+	public void shieldBlinksOnTheTimerInItsLastSecondsThenDrops()
+	{
+		Harness.startGame();
+		PlayerController player = Harness.find<PlayerController>();
+		BonusController bonus = ObjectPool.getInstance("Shield").GetComponent<BonusController>();
+		bonus.duration = 2f;
+		Assert.True(player.addBonus(bonus));
+		ObjectPool.poolInstance(bonus.gameObject);
+		Engine.Frames(20);
+		Assert.True(player.shield.objectEnabled);
+		Timer blink = (Timer)Harness.get(player, "bonusDisappearTimer");
+		int toggles = 0;
+		bool shown = true;
+		for (int i = 0; i < 90; i++)
+		{
+			Engine.Frames(1);
+			toggles += player.shield.objectEnabled != shown ? 1 : 0;
+			shown = player.shield.objectEnabled;
+			Assert.True(i < 20 || blink.running);
+		}
+		Assert.True(toggles >= 5);
+		Engine.Frames(20);
+		Assert.Equal(BonusController.Type.None, player.activeBonus);
+		Assert.False(player.shield.objectEnabled);
+		Assert.Contains(Engine.sceneObjects, o => o.name == "PlayerButton" && o.activeInHierarchy);
+	}
+
+	[Fact]
+	public void settingsAndSharedValuesAreReadBackInAFreshStart()
+	{
+		Harness.start(3);
+		SharedObject.setBool("b", true);
+		SharedObject.setInt("i", 7);
+		SharedObject.setFloat("f", 1.5f);
+		SharedObject.setString("s", "x");
+		SettingManager.init(1f);
+		SettingManager.musicEnabled = false;
+		SettingManager.playerLastName = "Ann";
+		SettingManager.flush();
+		Harness.restart(3);
+		SettingManager.init(1f);
+		Assert.False(SettingManager.musicEnabled);
+		Assert.Equal("Ann", SettingManager.playerLastName);
+		Assert.Equal((true, 7, 1.5f, "x"), (SharedObject.getBool("b"), SharedObject.getInt("i"), SharedObject.getFloat("f"), SharedObject.getString("s")));
+		Assert.Equal((true, 3, 2f, "d"), (SharedObject.getBool("nb", true), SharedObject.getInt("ni", 3), SharedObject.getFloat("nf", 2f), SharedObject.getString("ns", "d")));
+	}
+
+	[Fact]
+	public void fallingObjectLeavingTheCollectorGoesBackToThePool()
+	{
+		Harness.startGame();
+		Vector3 collector = Harness.find("SkyscraperController/objectCollector").transform.position;
+		GameObject candy = ObjectPool.getInstance("Candy");
+		candy.transform.position = collector + new Vector3(20, 0, 0);
+		Engine.Frames(2);
+		Assert.True(candy.activeSelf);
+		candy.transform.position = collector + new Vector3(20, -40, 0);
+		Engine.Frames(2);
+		Assert.False(candy.activeSelf);
+		Assert.Equal("objectPool", candy.transform.parent.name);
+	}
+}
