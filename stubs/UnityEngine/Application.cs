@@ -170,14 +170,6 @@ namespace UnityEngine
 			Set(key, 's', value ?? string.Empty);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			EnsureLoaded();
-			if (data.Remove(key))
-			{
-				Save();
-			}
-		}
 
 		public static void DeleteAll()
 		{

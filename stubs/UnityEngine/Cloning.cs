@@ -13,7 +13,7 @@ namespace UnityEngine
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		private static readonly Assembly engine = typeof(Object).Assembly;
 
-		public static Object Instantiate(Object original, bool placed, Vector3 position, Quaternion rotation)
+		public static Object Instantiate(Object original)
 		{
 			if (Object.IsNull(original))
 			{
@@ -38,8 +38,8 @@ namespace UnityEngine
 				CopyComponent(from, to, map);
 			}
 			root.name = source.name + "(Clone)";
-			root.transform.localPositionValue = placed ? position : source.transform.position;
-			root.transform.localRotationValue = placed ? rotation : source.transform.rotation;
+			root.transform.localPositionValue = source.transform.position;
+			root.transform.localRotationValue = source.transform.rotation;
 			Engine.Refresh(root);
 			return original is Component ? map[original] : root;
 		}
@@ -54,7 +54,6 @@ namespace UnityEngine
 			map[source.transform] = go.transform;
 			go.transform.localPositionValue = source.transform.localPositionValue;
 			go.transform.localRotationValue = source.transform.localRotationValue;
-			go.transform.localScaleValue = source.transform.localScaleValue;
 			foreach (Component c in source.components)
 			{
 				if (c is Transform)

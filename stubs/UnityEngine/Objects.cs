@@ -57,19 +57,9 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, true, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
+			return (T)Cloner.Instantiate(original);
 		}
 
 		// Destroying a GameObject or component takes effect at the end of the current frame (at once outside a frame).
@@ -329,7 +319,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 		internal Vector3 localPositionValue = Vector3.zero;
 		internal Quaternion localRotationValue = Quaternion.identity;
-		internal Vector3 localScaleValue = Vector3.one;
 
 		internal Transform()
 		{
@@ -388,12 +377,6 @@ namespace UnityEngine
 		{
 			get { return localRotationValue; }
 			set { localRotationValue = value; }
-		}
-
-		public Vector3 localScale
-		{
-			get { return localScaleValue; }
-			set { localScaleValue = value; }
 		}
 
 		public Vector3 position

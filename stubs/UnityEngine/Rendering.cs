@@ -54,33 +54,21 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		private Material _material;
-		[NonSerialized] private bool _instanced;
 
 		public bool enabled { get; set; } = true;
 
-		public Material sharedMaterial
-		{
-			get { return _material; }
-			set { _material = value; _instanced = false; }
-		}
-
-		// An own copy of the shared material, made on first use.
+		// Made on first use.
 		public Material material
 		{
 			get
 			{
-				if (!_instanced)
+				if (_material == null)
 				{
-					_material = _material == null ? new Material() : new Material(_material);
-					_instanced = true;
+					_material = new Material();
 				}
 				return _material;
 			}
-			set
-			{
-				_material = value;
-				_instanced = true;
-			}
+			set { _material = value; }
 		}
 
 		public Bounds bounds
@@ -102,19 +90,10 @@ namespace UnityEngine
 	{
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Color color { get; set; } = Color.white;
 
 		internal Material()
 		{
 			name = "Material";
-		}
-
-		public Material(Material source)
-		{
-			name = source.name;
-			mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset;
-			color = source.color;
 		}
 	}
 
