@@ -38,6 +38,7 @@ public static class Harness
 	private static void launch(int scene, RuntimePlatform platform, bool fresh)
 	{
 		Engine.Reset();
+		UnityEngine.Random.InitState(0);
 		Application.platform = platform;
 		Social.Active = new UnityEngine.SocialPlatforms.Local();
 		AppStore.paid = false;

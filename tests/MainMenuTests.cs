@@ -333,20 +333,4 @@ public class MainMenuTests
 		Engine.Frames(1);
 		Assert.Equal(float.MaxValue, SettingManager.scoreDemoLimiter);
 	}
-
-	[Fact]
-	public void sharedObjectFallsBackToDefaultsForMissingKeys()
-	{
-		Harness.start(0);
-		Assert.True(SharedObject.getBool("missing", true));
-		Assert.Equal(7, SharedObject.getInt("missing", 7));
-		Assert.Equal(2.5f, SharedObject.getFloat("missing", 2.5f));
-		Assert.Equal("none", SharedObject.getString("missing", "none"));
-		SharedObject.setBool("flag", false);
-		SharedObject.setFloat("value", 0f);
-		SharedObject.setString("text", string.Empty);
-		Assert.False(SharedObject.getBool("flag", true));
-		Assert.Equal(0f, SharedObject.getFloat("value", 2.5f));
-		Assert.Equal(string.Empty, SharedObject.getString("text", "none"));
-	}
 }

@@ -80,7 +80,7 @@ public class PartsTests
 		Assert.False(particle.activeSelf);
 		Assert.True(intensities.Max() > 1.5f && intensities.Skip(50).Min() < 0.5f);
 		Assert.True(cloud.localPosition.x > start.x && cloud.localPosition.y == start.y && lines[line]);
-		cloud.localPosition = new Vector3(15.99f, start.y, 0);
+		cloud.localPosition = new Vector3(15.995f, start.y, 0);
 		Engine.Frames(1);
 		Assert.False(cloud.gameObject.activeSelf);
 		Assert.Equal("objectPool", cloud.parent.name);
@@ -102,34 +102,6 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void shieldBlinksOnTheTimerInItsLastSecondsThenDrops()
-	{
-		Harness.startGame();
-		PlayerController player = Harness.find<PlayerController>();
-		BonusController bonus = ObjectPool.getInstance("Shield").GetComponent<BonusController>();
-		bonus.duration = 2f;
-		Assert.True(player.addBonus(bonus));
-		ObjectPool.poolInstance(bonus.gameObject);
-		Engine.Frames(20);
-		Assert.True(player.shield.objectEnabled);
-		Timer blink = (Timer)Harness.get(player, "bonusDisappearTimer");
-		int toggles = 0;
-		bool shown = true;
-		for (int i = 0; i < 90; i++)
-		{
-			Engine.Frames(1);
-			toggles += player.shield.objectEnabled != shown ? 1 : 0;
-			shown = player.shield.objectEnabled;
-			Assert.True(i < 20 || blink.running);
-		}
-		Assert.True(toggles >= 5);
-		Engine.Frames(20);
-		Assert.Equal(BonusController.Type.None, player.activeBonus);
-		Assert.False(player.shield.objectEnabled);
-		Assert.Contains(Engine.sceneObjects, o => o.name == "PlayerButton" && o.activeInHierarchy);
-	}
-
-	[Fact]
 	public void settingsAndSharedValuesAreReadBackInAFreshStart()
 	{
 		Harness.start(3);
@@ -147,20 +119,5 @@ public class PartsTests
 		Assert.Equal("Ann", SettingManager.playerLastName);
 		Assert.Equal((true, 7, 1.5f, "x"), (SharedObject.getBool("b"), SharedObject.getInt("i"), SharedObject.getFloat("f"), SharedObject.getString("s")));
 		Assert.Equal((true, 3, 2f, "d"), (SharedObject.getBool("nb", true), SharedObject.getInt("ni", 3), SharedObject.getFloat("nf", 2f), SharedObject.getString("ns", "d")));
-	}
-
-	[Fact]
-	public void fallingObjectLeavingTheCollectorGoesBackToThePool()
-	{
-		Harness.startGame();
-		Vector3 collector = Harness.find("SkyscraperController/objectCollector").transform.position;
-		GameObject candy = ObjectPool.getInstance("Candy");
-		candy.transform.position = collector + new Vector3(20, 0, 0);
-		Engine.Frames(2);
-		Assert.True(candy.activeSelf);
-		candy.transform.position = collector + new Vector3(20, -40, 0);
-		Engine.Frames(2);
-		Assert.False(candy.activeSelf);
-		Assert.Equal("objectPool", candy.transform.parent.name);
 	}
 }

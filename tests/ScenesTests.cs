@@ -17,6 +17,32 @@ public class ScenesTests
 	}
 
 	[Fact]
+	public void hostCommandsStartSteerPauseResumeEndAndQuit()
+	{
+		Harness.start(0);
+		Harness.run("frames 60");
+		Harness.run("call MainMenu.startGameButtonClick");
+		Assert.Equal("frames 120: scene 1", Harness.run("frames 120"));
+		for (int i = 0; i < 4; i++)
+		{
+			Harness.run("call PauseMenu.showTutorialNext");
+		}
+		Harness.run("axis Horizontal 1");
+		Harness.run("frames 30");
+		Assert.True(Harness.find("SkyscraperController/player").transform.position.x < -1f);
+		Harness.run("key Escape");
+		Harness.run("frames 1");
+		Assert.Contains("Canvas/TitleImage/Text: Paused", Harness.run("show"));
+		Harness.run("call PauseMenu.resumeGameButtonClick");
+		Assert.Contains("timeScale: 1", Harness.run("show"));
+		Harness.run("call PauseMenu.endGameButtonClick");
+		Assert.Equal("frames 120: scene 0", Harness.run("frames 120"));
+		Assert.StartsWith("error:", Harness.run("call SettingManager.scoreDemoLimiter 99999"));
+		Harness.run("call MainMenu.quitGameButtonClick");
+		Assert.Equal("frames 120: scene 0, quit", Harness.run("frames 120"));
+	}
+
+	[Fact]
 	public void presentationShowsEachPageForFiveSecondsThenLoadsTheMenu()
 	{
 		Harness.start(2);
