@@ -344,17 +344,30 @@ public static class Commands
 		return sb.ToString().TrimEnd();
 	}
 
-	private static string Inspect(string path)
+	// The scene object at a slash path from a root object, trying each root of that name in turn; null if none.
+	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split(new char[] { '/' }, 2);
-		GameObject root = Engine.sceneObjects.FirstOrDefault(o => o.transform.parent == null && o.name == parts[0]);
-		Transform t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-		if (t == null)
+		foreach (GameObject root in Engine.sceneObjects.Where(o => o.transform.parent == null && o.name == parts[0]))
+		{
+			Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+			if (t != null)
+			{
+				return t.gameObject;
+			}
+		}
+		return null;
+	}
+
+	private static string Inspect(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null)
 		{
 			return "error: no object " + path;
 		}
 		StringBuilder sb = new StringBuilder();
-		GameObject go = t.gameObject;
+		Transform t = go.transform;
 		sb.AppendLine(Path(t) + ": active " + go.activeSelf + " (in hierarchy " + go.activeInHierarchy + "), position " + t.position + ", tag " + go.tag + ", layer " + go.layer);
 		foreach (Component component in go.GetComponents<Component>())
 		{

@@ -83,16 +83,7 @@ public static class Harness
 
 	public static GameObject find(string path)
 	{
-		foreach (GameObject gameObject in Engine.sceneObjects)
-		{
-			if (gameObject.transform.parent == null && (path == gameObject.name || path.StartsWith(gameObject.name + "/")))
-			{
-				if (path == gameObject.name) return gameObject;
-				Transform child = gameObject.transform.Find(path.Substring(gameObject.name.Length + 1));
-				if (child != null) return child.gameObject;
-			}
-		}
-		return null;
+		return Commands.Find(path);
 	}
 
 	public static string text(string path)
