@@ -14,6 +14,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int scene = 0;
+		string prefs = null;
 		for (int i = 0; i < args.Length; i += 2)
 		{
 			if (i + 1 == args.Length)
@@ -33,8 +34,7 @@ public static class Program
 					UnityEngine.Random.InitState(int.Parse(args[i + 1], CultureInfo.InvariantCulture));
 					break;
 				case "--prefs":
-					PlayerPrefs.path = args[i + 1];
-					PlayerPrefs.Load();
+					prefs = args[i + 1];
 					break;
 				default:
 					System.Console.Error.WriteLine("unknown option " + args[i] + " (options: --scene N, --platform NAME, --seed N, --prefs FILE)");
@@ -42,6 +42,8 @@ public static class Program
 			}
 		}
 
+		// each platform keeps its own prefs, as each device does
+		PlayerPrefs.path = prefs ?? "PlayerPrefs-" + Application.platform + ".txt";
 		Scenes.Register();
 		Engine.LoadScene(scene);
 
@@ -148,7 +150,8 @@ public static class Commands
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	// call Type.member [args]: a component of the scene (active first), else a static member
+	// call Type.member [args]: a public method of the scene's component (active first), or a public field or
+	// property read, instance or static; it sets no value and invokes no static method
 	private static string Call(string target, string[] words)
 	{
 		int dot = target.LastIndexOf('.');
@@ -170,9 +173,9 @@ public static class Commands
 		}
 		BindingFlags flags = BindingFlags.Public | BindingFlags.Static | (instance != null ? BindingFlags.Instance : 0);
 		object[] args = words.Select(Parse).ToArray();
-		if (type == typeof(SettingManager) && name == "scoreDemoLimiter" && args.Length > 0)
+		if (type.GetMethods(BindingFlags.Public | BindingFlags.Static).Any(m => m.Name == name))
 		{
-			return "error: the demo limit is lifted by the store alone";
+			return "error: call invokes no static method";
 		}
 
 		foreach (MethodInfo method in type.GetMethods(flags).Where(m => m.Name == name))
@@ -180,31 +183,23 @@ public static class Commands
 			object[] converted;
 			if (Bind(method.GetParameters(), args, out converted))
 			{
-				object value = method.Invoke(method.IsStatic ? null : instance, converted);
+				object value = method.Invoke(instance, converted);
 				return method.ReturnType == typeof(void) ? "called " + target : Str(value);
 			}
 		}
 		PropertyInfo property = type.GetProperty(name, flags);
+		FieldInfo field = type.GetField(name, flags);
+		if ((property != null || field != null) && args.Length > 0)
+		{
+			return "error: call sets no field or property";
+		}
 		if (property != null)
 		{
-			object owner = (property.GetGetMethod() ?? property.GetSetMethod()).IsStatic ? null : instance;
-			if (args.Length == 0)
-			{
-				return Str(property.GetValue(owner));
-			}
-			property.SetValue(owner, To(args[0], property.PropertyType));
-			return target + " = " + Str(property.GetValue(owner));
+			return Str(property.GetValue(property.GetGetMethod().IsStatic ? null : instance));
 		}
-		FieldInfo field = type.GetField(name, flags);
 		if (field != null)
 		{
-			object owner = field.IsStatic ? null : instance;
-			if (args.Length == 0)
-			{
-				return Str(field.GetValue(owner));
-			}
-			field.SetValue(owner, To(args[0], field.FieldType));
-			return target + " = " + Str(field.GetValue(owner));
+			return Str(field.GetValue(field.IsStatic ? null : instance));
 		}
 		if (instance == null && typeof(Component).IsAssignableFrom(type))
 		{

@@ -37,7 +37,8 @@ public class ScenesTests
 		Assert.Contains("timeScale: 1", Harness.run("show"));
 		Harness.run("call PauseMenu.endGameButtonClick");
 		Assert.Equal("frames 120: scene 0", Harness.run("frames 120"));
-		Assert.StartsWith("error:", Harness.run("call SettingManager.scoreDemoLimiter 99999"));
+		Assert.StartsWith("error:", Harness.run("call SettingManager.scoreDemoLimiter -1"));
+		Assert.StartsWith("error:", Harness.run("call PlayerPrefs.SetFloat score_demo_limiter -1"));
 		Harness.run("call MainMenu.quitGameButtonClick");
 		Assert.Equal("frames 120: scene 0, quit", Harness.run("frames 120"));
 	}
