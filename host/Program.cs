@@ -61,6 +61,11 @@ public static class Program
 				System.Console.WriteLine(result);
 			}
 		}
+		// the end of input closes the window: OnApplicationQuit, then the scene unloaded
+		if (!Engine.quit)
+		{
+			Engine.Quit();
+		}
 		return 0;
 	}
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using branoren;
 using Xunit;
@@ -41,6 +42,10 @@ public class ScenesTests
 		Assert.StartsWith("error:", Harness.run("call PlayerPrefs.SetFloat score_demo_limiter -1"));
 		Harness.run("call MainMenu.quitGameButtonClick");
 		Assert.Equal("frames 120: scene 0, quit", Harness.run("frames 120"));
+		Harness.restart(0);
+		System.Console.SetIn(new StringReader("frames 2\ncall MainMenu.showHighScoresInput\ntype Dee\ncall MainMenu.inputHighScoresNameButtonClick\n"));
+		Program.Main(new[] { "--prefs", PlayerPrefs.path });
+		Assert.Equal("Dee", PlayerPrefs.GetString("name_last"));
 	}
 
 	[Fact]

@@ -140,11 +140,7 @@ namespace UnityEngine
 
 			if (pendingQuit)
 			{
-				pendingQuit = false;
-				pendingLevel = -1;
-				SendMessageToAll("OnApplicationQuit", null);
-				UnloadAll();
-				quit = true;
+				Quit();
 			}
 			else if (pendingLevel >= 0)
 			{
@@ -160,6 +156,16 @@ namespace UnityEngine
 			{
 				Frame();
 			}
+		}
+
+		// As the player's window closing: OnApplicationQuit to every script, then the scene unloaded with its OnDestroy.
+		public static void Quit()
+		{
+			pendingQuit = false;
+			pendingLevel = -1;
+			SendMessageToAll("OnApplicationQuit", null);
+			UnloadAll();
+			quit = true;
 		}
 
 		public static void SendMessageToAll(string method, object arg)
