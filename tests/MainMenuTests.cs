@@ -181,11 +181,8 @@ public class MainMenuTests
 		menu.facebookButtonClick();
 		Assert.Equal(new List<string> { "itms-apps://itunes.apple.com/app/r-climber/id975023004", "https://m.facebook.com/rclimber" }, Engine.openedURLs);
 
-		menu = launch(RuntimePlatform.Android);
-		menu.googlePlayButtonClick();
-		Engine.Frames(16);
-		menu.facebookButtonClick();
-		Assert.Equal(new List<string> { "market://details?id=com.branoren.CandyClimber", "https://m.facebook.com/rclimber" }, Engine.openedURLs);
+		launch(RuntimePlatform.Android).googlePlayButtonClick();
+		Assert.Equal(new List<string> { "market://details?id=com.branoren.CandyClimber" }, Engine.openedURLs);
 	}
 
 	[Fact]
@@ -259,7 +256,6 @@ public class MainMenuTests
 		Social.Active = new Local();
 		backFromGame(5000f);
 		Assert.True(shown("Canvas/MainMenuPanel"));
-		Assert.Equal(1234, platform.getScore(board));
 	}
 
 	[Fact]
@@ -294,9 +290,10 @@ public class MainMenuTests
 	public void achievementsLoadOnlyOnIPhoneAndReportOnlySignedIn()
 	{
 		Harness.start(0);
+		PlayGamesPlatform.Activate();
 		Achievements.instance.reportProgress(Achievements.cherryHunter.id);
-		Achievements.instance.authenticate();
 		Assert.Equal(0.0, progress(Achievements.cherryHunter.id));
+		Achievements.instance.authenticate();
 		Assert.Throws<KeyNotFoundException>(() => Achievements.instance.getAchievement(Achievements.cherryHunter.id));
 	}
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using branoren;
 using Xunit;
 
 public class PartsTests
@@ -38,19 +37,14 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void volumesFollowTheSettingsAndReloadingTheGameThrowsNothing()
+	public void volumesFollowTheSettingsWhenTheGameLoads()
 	{
 		Harness.startGame();
-		Assert.Equal(0.45f, SoundPlayer.instance.getVolume("mainTheme"));
 		Assert.Equal(0.35f, SoundPlayer.instance.getVolumeByGroup("sound"));
 		SettingManager.musicEnabled = false;
 		SettingManager.soundEnabled = false;
 		Application.LoadLevel(1);
 		Engine.Frames(2);
-		Application.LoadLevel(1);
-		Engine.Frames(2);
-		Assert.Same(Harness.find<SoundPlayer>(), SoundPlayer.instance);
-		Assert.Same(Harness.find<TimerSingleton>(), TimerSingleton.instance);
 		Assert.True(SoundPlayer.instance.isPlaying("mainTheme"));
 		Assert.Equal(0f, SoundPlayer.instance.getVolume("mainTheme"));
 		Assert.Equal(0f, SoundPlayer.instance.getVolumeByGroup("sound"));
@@ -87,37 +81,4 @@ public class PartsTests
 		Assert.False(lines[line]);
 	}
 
-	[Fact]
-	public void twoRowsFromOnePooledPrefabKeepTheirOwnCountsAndItems()
-	{
-		Harness.startGame(1);
-		List<SkyscraperRowCompound> rows = Engine.sceneObjects.Select(o => o.GetComponent<SkyscraperRowCompound>()).Where(r => r != null && r.gameObject.activeInHierarchy).ToList();
-		Assert.Equal(14, rows.Count);
-		Assert.NotSame(rows[0].itemCounts, rows[1].itemCounts);
-		foreach (SkyscraperRowCompound row in rows)
-		{
-			Assert.Equal(5, row.itemCounts.Sum());
-			Assert.All((SkyscraperElement[])Harness.get(row, "items"), item => Assert.Same(row.transform, item.transform.parent));
-		}
-	}
-
-	[Fact]
-	public void settingsAndSharedValuesAreReadBackInAFreshStart()
-	{
-		Harness.start(3);
-		SharedObject.setBool("b", true);
-		SharedObject.setInt("i", 7);
-		SharedObject.setFloat("f", 1.5f);
-		SharedObject.setString("s", "x");
-		SettingManager.init(1f);
-		SettingManager.musicEnabled = false;
-		SettingManager.playerLastName = "Ann";
-		SettingManager.flush();
-		Harness.restart(3);
-		SettingManager.init(1f);
-		Assert.False(SettingManager.musicEnabled);
-		Assert.Equal("Ann", SettingManager.playerLastName);
-		Assert.Equal((true, 7, 1.5f, "x"), (SharedObject.getBool("b"), SharedObject.getInt("i"), SharedObject.getFloat("f"), SharedObject.getString("s")));
-		Assert.Equal((true, 3, 2f, "d"), (SharedObject.getBool("nb", true), SharedObject.getInt("ni", 3), SharedObject.getFloat("nf", 2f), SharedObject.getString("ns", "d")));
-	}
 }

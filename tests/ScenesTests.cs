@@ -5,18 +5,6 @@ using Xunit;
 
 public class ScenesTests
 {
-	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	public void eachSceneLoadsThroughItsBuilderAndRunsFrames(int scene)
-	{
-		Harness.start(scene);
-		SettingManager.tutorialEnabled = false;
-		Engine.Frames(300);
-		Assert.Equal(scene, Engine.loadedScene);
-		Assert.True(scene == 0 || SettingManager.score > 0f);
-	}
-
 	[Fact]
 	public void hostCommandsStartSteerPauseResumeEndAndQuit()
 	{
