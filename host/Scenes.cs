@@ -21,7 +21,7 @@ public static class Scenes
 		GameObject canvas = Make("Canvas", null);
 		canvas.AddComponent<global::MainMenu>();
 
-		Label(Make("TitleImage", canvas), "Text", "R-Climber");
+		Label(Make("TitleImage", canvas), "Text", "Title");
 
 		GameObject main = Make("MainMenuPanel", canvas);
 		Label(Make("StartButton", main), "Text", "Play");
@@ -170,7 +170,7 @@ public static class Scenes
 		}
 		tutorial.SetActive(false);
 
-		Label(Make("Copyright", canvas), "Text", "(c) R-Climber");
+		Label(Make("Copyright", canvas), "Text", "(c) The authors");
 
 		GameObject purchase = Make("InAppPurchasePanel", canvas);
 		GameObject purchasePanel = Make("Panel", purchase);
@@ -353,7 +353,7 @@ public static class Scenes
 	public static void Presentation()
 	{
 		GameObject canvas = Make("Canvas", null);
-		string[] texts = { "R-Climber", "Climb the candy tower.", "Catch the bonuses, dodge what falls." };
+		string[] texts = { "A climbing game.", "Climb the candy tower.", "Catch the bonuses, dodge what falls." };
 		Transform[] pages = new Transform[texts.Length];
 		for (int i = 0; i < texts.Length; i++)
 		{

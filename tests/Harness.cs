@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public static class Harness
 {
-	private static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "rclimber-tests-" + Environment.ProcessId + ".txt");
+	private static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".txt");
 
 	static Harness()
 	{
