@@ -39,14 +39,6 @@ namespace GooglePlayGames
 			callback(true);
 		}
 
-		public void ReportProgress(string id, double progress, Action<bool> callback)
-		{
-			PlayGamesAchievement achievement = getAchievement(id);
-			achievement.percentCompleted = Math.Max(achievement.percentCompleted, progress);
-			achievement.lastReportedDate = DateTime.Now;
-			callback(true);
-		}
-
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			long best;
@@ -71,11 +63,6 @@ namespace GooglePlayGames
 		public IAchievement CreateAchievement()
 		{
 			return new PlayGamesAchievement();
-		}
-
-		public ILeaderboard CreateLeaderboard()
-		{
-			return new PlayGamesLeaderboard();
 		}
 
 		public void SetDefaultLeaderboardForUI(string id)
@@ -119,7 +106,6 @@ namespace GooglePlayGames
 	{
 		public bool authenticated { get; private set; }
 		public string userName { get { return "Player"; } }
-		public string id { get { return "local"; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -134,13 +120,6 @@ namespace GooglePlayGames
 		public string id { get; set; }
 		public double percentCompleted { get; set; }
 		public bool completed { get { return percentCompleted >= 100.0; } }
-		public bool hidden { get { return false; } }
 		public DateTime lastReportedDate { get; set; }
-	}
-
-	public class PlayGamesLeaderboard : ILeaderboard
-	{
-		public string id { get; set; }
-		public IScore localUserScore { get { return null; } }
 	}
 }

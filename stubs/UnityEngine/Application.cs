@@ -73,16 +73,9 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-
-		public static void Register(string path, Object asset)
-		{
-			assets[path] = asset;
-		}
-
 		public static Object Load(string path)
 		{
-			return assets.TryGetValue(path, out Object asset) ? asset : null;
+			return null;
 		}
 	}
 

@@ -10,11 +10,9 @@ namespace UnityEngine
 		private static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
-		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		private static bool building;
 		private static bool unloading;
-		private static bool inFrame;
 		private static int pendingLevel = -1;
 		private static bool pendingQuit;
 		private static double fixedAccumulator;
@@ -79,64 +77,50 @@ namespace UnityEngine
 			{
 				return;
 			}
-			inFrame = true;
-			try
+			Debug.lines.Clear();
+			Gizmos.rays.Clear();
+			Gizmos.wireSpheres.Clear();
+			GUI.labels.Clear();
+			Time.BeginFrame(Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 60f);
+			Input.BeginFrame();
+
+			foreach (Component c in components.ToArray())
 			{
-				Debug.lines.Clear();
-				Gizmos.rays.Clear();
-				Gizmos.wireSpheres.Clear();
-				GUI.labels.Clear();
-				Time.BeginFrame(Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 60f);
-				Input.BeginFrame();
-
-				foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour mb && !mb.started && mb.notified && !mb.destroyed)
 				{
-					if (c is MonoBehaviour mb && !mb.started && mb.notified && !mb.destroyed)
-					{
-						mb.started = true;
-						Call(mb, "Start");
-					}
+					mb.started = true;
+					Call(mb, "Start");
 				}
-
-				fixedAccumulator += Time.deltaTime;
-				while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
-				{
-					fixedAccumulator -= Time.fixedDeltaTime;
-					Time.inFixedStep = true;
-					try
-					{
-						Pass("FixedUpdate");
-						Physics.Step();
-					}
-					finally
-					{
-						Time.inFixedStep = false;
-					}
-				}
-
-				Pass("Update");
-				Pass("LateUpdate");
-				Pass("OnGUI");
-
-				foreach (Component c in components.ToArray())
-				{
-					if (c is AudioSource source && !source.destroyed)
-					{
-						source.Advance(Time.unscaledDeltaTime);
-					}
-				}
-				Input.EndFrame();
-			}
-			finally
-			{
-				inFrame = false;
 			}
 
-			foreach (Object obj in destroyQueue.ToArray())
+			fixedAccumulator += Time.deltaTime;
+			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
 			{
-				DestroyNow(obj);
+				fixedAccumulator -= Time.fixedDeltaTime;
+				Time.inFixedStep = true;
+				try
+				{
+					Pass("FixedUpdate");
+					Physics.Step();
+				}
+				finally
+				{
+					Time.inFixedStep = false;
+				}
 			}
-			destroyQueue.Clear();
+
+			Pass("Update");
+			Pass("LateUpdate");
+			Pass("OnGUI");
+
+			foreach (Component c in components.ToArray())
+			{
+				if (c is AudioSource source && !source.destroyed)
+				{
+					source.Advance(Time.unscaledDeltaTime);
+				}
+			}
+			Input.EndFrame();
 
 			if (pendingQuit)
 			{
@@ -290,63 +274,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Destroy(Object obj)
-		{
-			if (Object.IsNull(obj))
-			{
-				return;
-			}
-			if (inFrame)
-			{
-				if (!destroyQueue.Contains(obj))
-				{
-					destroyQueue.Add(obj);
-				}
-			}
-			else
-			{
-				DestroyNow(obj);
-			}
-		}
-
-		private static void DestroyNow(Object obj)
-		{
-			if (Object.IsNull(obj))
-			{
-				return;
-			}
-			if (obj is GameObject go)
-			{
-				DestroyObject(go);
-				objects.RemoveAll(g => g.destroyed);
-				components.RemoveAll(c => c.destroyed);
-			}
-			else if (obj is Transform)
-			{
-				throw new UnityException("Destroying the transform component is not allowed.");
-			}
-			else if (obj is Component c)
-			{
-				if (c is Behaviour b && b.notified)
-				{
-					b.notified = false;
-					Call(b, "OnDisable");
-					b.EngineDisable();
-				}
-				if (c is MonoBehaviour mb && mb.awoken)
-				{
-					Call(mb, "OnDestroy");
-				}
-				c.go.components.RemoveAll(x => ReferenceEquals(x, c));
-				components.RemoveAll(x => ReferenceEquals(x, c));
-				c.destroyed = true;
-			}
-			else
-			{
-				obj.destroyed = true;
-			}
-		}
-
 		private static void DestroyObject(GameObject root)
 		{
 			if (root.destroyed || root.dying)
@@ -429,7 +356,6 @@ namespace UnityEngine
 				unloading = false;
 				objects.Clear();
 				components.Clear();
-				destroyQueue.Clear();
 				Physics.Reset();
 			}
 		}

@@ -62,12 +62,6 @@ namespace UnityEngine
 			return (T)Cloner.Instantiate(original);
 		}
 
-		// Destroying a GameObject or component takes effect at the end of the current frame (at once outside a frame).
-		public static void Destroy(Object obj)
-		{
-			Engine.Destroy(obj);
-		}
-
 		internal Object CloneShallow()
 		{
 			return (Object)MemberwiseClone();
@@ -84,10 +78,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -131,11 +121,6 @@ namespace UnityEngine
 			}
 			activeSelfValue = value;
 			Engine.Refresh(this);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -240,12 +225,6 @@ namespace UnityEngine
 			get { return go == null ? null : go.transform; }
 		}
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
-
 		public override string name
 		{
 			get { return go == null ? base.name : go.name; }
@@ -260,11 +239,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -328,11 +302,6 @@ namespace UnityEngine
 		{
 			get { return parentValue; }
 			set { SetParent(value, true); }
-		}
-
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
 		}
 
 		public void SetParent(Transform parent, bool worldPositionStays)

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
 		Acceleration = 5
 	}
 
@@ -178,21 +177,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
-
-		public GameObject gameObject
-		{
-			get { return collider.gameObject; }
-		}
-
-		public Transform transform
-		{
-			get { return collider.transform; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider.attachedRigidbody; }
-		}
 	}
 
 	public struct Ray
@@ -221,11 +205,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return collider == null ? null : collider.transform; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider == null ? null : collider.attachedRigidbody; }
 		}
 	}
 

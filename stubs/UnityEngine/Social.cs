@@ -7,8 +7,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 
 	public interface IAchievement
@@ -16,19 +14,16 @@ namespace UnityEngine.SocialPlatforms
 		string id { get; set; }
 		double percentCompleted { get; set; }
 		bool completed { get; }
-		bool hidden { get; }
 		DateTime lastReportedDate { get; }
 	}
 
 	public interface IScore
 	{
 		long value { get; set; }
-		string leaderboardID { get; set; }
 	}
 
 	public interface ILeaderboard
 	{
-		string id { get; set; }
 		IScore localUserScore { get; }
 	}
 
@@ -36,10 +31,8 @@ namespace UnityEngine.SocialPlatforms
 	{
 		ILocalUser localUser { get; }
 		void ReportScore(long score, string board, Action<bool> callback);
-		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 		void LoadAchievements(Action<IAchievement[]> callback);
 		IAchievement CreateAchievement();
-		ILeaderboard CreateLeaderboard();
 		void ShowAchievementsUI();
 		void ShowLeaderboardUI();
 	}
@@ -94,14 +87,10 @@ namespace UnityEngine.SocialPlatforms
 	{
 		public ILocalUser localUser { get { return this; } }
 		public bool authenticated { get { return false; } }
-		public string userName { get { return string.Empty; } }
-		public string id { get { return string.Empty; } }
 		public void Authenticate(Action<bool> callback) { callback(false); }
 		public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
 		public void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }
 		public IAchievement CreateAchievement() { return null; }
-		public ILeaderboard CreateLeaderboard() { return null; }
 		public void ShowAchievementsUI() { }
 		public void ShowLeaderboardUI() { }
 	}
