@@ -1,5 +1,5 @@
 // Stand-in for the app store's in-app billing, which can't be had here: every purchase and restore
-// answers unpaid. Only a test's own call may set paid (it is internal, visible to the tests alone).
+// answers unpaid unless a test sets paid (internal to Game, whose InternalsVisibleTo names Tests; src never sets it).
 public static class AppStore
 {
 	internal static bool paid = false;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): application, screen and platform settings, PlayerPrefs kept in a text file,
-// and Resources registered by the host.
+// and Resources, whose Load finds nothing (null).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
