@@ -286,7 +286,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool started;
 	}
 
-	// Scale is kept as state only: world = parent.rotation * local + parent.position, rotation = parent.rotation * localRotation.
+	// No scale: world = parent.rotation * local + parent.position, rotation = parent.rotation * localRotation.
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentValue;
