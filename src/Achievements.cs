@@ -78,11 +78,17 @@ public class Achievements
 	{
 		if (Social.localUser.authenticated)
 		{
-			// Only iPhone goes on to load; it passes false, so the leaderboard score is skipped
-			// and only achievements load.
+			// iPhone passes false, so the leaderboard score is skipped and only achievements load;
+			// Android reads its best from the leaderboard first.
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
 				onLeaderboardLoadComplete(false);
+			}
+			else if (Application.platform == RuntimePlatform.Android)
+			{
+				highScoresBoard = Social.CreateLeaderboard();
+				highScoresBoard.id = "LEADERBOARD_ID_HIGH_SCORES";
+				highScoresBoard.LoadScores(onLeaderboardLoadComplete);
 			}
 		}
 	}

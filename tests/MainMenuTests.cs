@@ -287,7 +287,7 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void achievementsLoadOnlyOnIPhoneAndReportOnlySignedIn()
+	public void achievementsLoadOnlyOnDevicesAndroidFirstReadsTheLeaderboardBestAndReportOnlySignedIn()
 	{
 		Harness.start(0);
 		PlayGamesPlatform.Activate();
@@ -295,6 +295,14 @@ public class MainMenuTests
 		Assert.Equal(0.0, progress(Achievements.cherryHunter.id));
 		Achievements.instance.authenticate();
 		Assert.Throws<KeyNotFoundException>(() => Achievements.instance.getAchievement(Achievements.cherryHunter.id));
+
+		Harness.start(0, RuntimePlatform.Android);
+		PlayGamesPlatform platform = PlayGamesPlatform.Activate();
+		platform.ReportScore(3000, board, ok => { });
+		platform.localUser.Authenticate(ok => { });
+		Achievements.instance.load();
+		Assert.Equal((3000L, 3000), (Achievements.instance.highScore, PlayerPrefs.GetInt("high_score")));
+		Assert.Equal(Achievements.cherryHunter.id, Achievements.instance.getAchievement(Achievements.cherryHunter.id).id);
 	}
 
 	[Fact]

@@ -65,6 +65,11 @@ namespace GooglePlayGames
 			return new PlayGamesAchievement();
 		}
 
+		public ILeaderboard CreateLeaderboard()
+		{
+			return new PlayGamesLeaderboard(this);
+		}
+
 		public void SetDefaultLeaderboardForUI(string id)
 		{
 			defaultLeaderboard = id;
@@ -121,5 +126,32 @@ namespace GooglePlayGames
 		public double percentCompleted { get; set; }
 		public bool completed { get { return percentCompleted >= 100.0; } }
 		public DateTime lastReportedDate { get; set; }
+	}
+
+	/// <summary>
+	/// Loads the local user's best on its board from the platform's kept scores (0 when none).
+	/// </summary>
+	public class PlayGamesLeaderboard : ILeaderboard
+	{
+		private readonly PlayGamesPlatform platform;
+
+		public PlayGamesLeaderboard(PlayGamesPlatform platform)
+		{
+			this.platform = platform;
+		}
+
+		public string id { get; set; }
+		public IScore localUserScore { get; private set; }
+
+		public void LoadScores(Action<bool> callback)
+		{
+			localUserScore = new PlayGamesScore { value = platform.getScore(id) };
+			callback(true);
+		}
+	}
+
+	public class PlayGamesScore : IScore
+	{
+		public long value { get; set; }
 	}
 }

@@ -24,7 +24,9 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface ILeaderboard
 	{
+		string id { get; set; }
 		IScore localUserScore { get; }
+		void LoadScores(Action<bool> callback);
 	}
 
 	public interface ISocialPlatform
@@ -33,6 +35,7 @@ namespace UnityEngine.SocialPlatforms
 		void ReportScore(long score, string board, Action<bool> callback);
 		void LoadAchievements(Action<IAchievement[]> callback);
 		IAchievement CreateAchievement();
+		ILeaderboard CreateLeaderboard();
 		void ShowAchievementsUI();
 		void ShowLeaderboardUI();
 	}
@@ -66,6 +69,11 @@ namespace UnityEngine
 			return Active.CreateAchievement();
 		}
 
+		public static ILeaderboard CreateLeaderboard()
+		{
+			return Active.CreateLeaderboard();
+		}
+
 		public static void ShowAchievementsUI()
 		{
 			Active.ShowAchievementsUI();
@@ -91,6 +99,7 @@ namespace UnityEngine.SocialPlatforms
 		public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
 		public void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }
 		public IAchievement CreateAchievement() { return null; }
+		public ILeaderboard CreateLeaderboard() { return null; }
 		public void ShowAchievementsUI() { }
 		public void ShowLeaderboardUI() { }
 	}
