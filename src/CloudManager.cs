@@ -28,7 +28,8 @@ public class CloudManager : ObjectManager
 	}
 	public void Start()
 	{
-		for (int i = 0; i < transform.childCount; ++i)
+		// Walks backwards, because pooling moves each child out from under the manager.
+		for (int i = transform.childCount - 1; i >= 0; --i)
 		{
 			Transform child = transform.GetChild(i);
 			ObjectPool.poolInstance(child.gameObject);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using branoren;
 using Xunit;
 
 public class PartsTests
@@ -53,10 +54,15 @@ public class PartsTests
 	[Fact]
 	public void cloudsDriftAndReturnLightFadesInAndFlickersParticlesReturnAfterASecond()
 	{
-		Harness.startGame(1);
+		Harness.start(1);
+		SettingManager.tutorialEnabled = false;
+		CloudManager clouds = Harness.find<CloudManager>();
+		ObjectPool.getInstance("Cloud_1").transform.parent = clouds.transform;
+		ObjectPool.getInstance("Cloud_2").transform.parent = clouds.transform;
+		Engine.Frames(1);
+		Assert.Equal(6, clouds.transform.childCount);
 		Light light = Harness.find<Light>();
 		Assert.True(light.intensity < 0.05f);
-		CloudManager clouds = Harness.find<CloudManager>();
 		Transform cloud = clouds.transform.GetChild(0);
 		Vector3 start = cloud.localPosition;
 		bool[] lines = (bool[])Harness.get(clouds, "clouds");
