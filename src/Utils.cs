@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.ConstrainedExecution;
 using System.Security;
 using UnityEngine;
@@ -116,9 +117,9 @@ public class Utils
 
 	static public Vector3 parseVector3(string source){
 		// Expects "(x, y, z)": the first and last characters are dropped. Values are parsed with
-		// the current culture.
+		// the invariant culture, as Vector3.ToString writes them.
 		string tmp = source.Substring(1, source.Length - 2);
 		string[] cut = tmp.Split(new char[] { ',' });
-		return new Vector3 (){x = float.Parse (cut [0]), y = float.Parse (cut [1]), z = float.Parse (cut [2]) };
+		return new Vector3 (){x = float.Parse (cut [0], CultureInfo.InvariantCulture), y = float.Parse (cut [1], CultureInfo.InvariantCulture), z = float.Parse (cut [2], CultureInfo.InvariantCulture) };
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using GooglePlayGames.Native;
 using UnityEngine;
@@ -38,6 +39,13 @@ public class LibraryTests
 		CustomEvent second = new CustomEvent("y");
 		Assert.True(plain.dispatchEvent(second));
 		Assert.Same(plain, second.target);
+		Function once = null;
+		once = e => { calls += "o"; plain.removeEventListener("z", once); };
+		plain.addEventListener("z", once);
+		plain.addEventListener("z", c);
+		plain.dispatchEvent(new CustomEvent("z"));
+		plain.dispatchEvent(new CustomEvent("z"));
+		Assert.EndsWith("occ", calls);
 	}
 
 	[Fact]
@@ -55,9 +63,11 @@ public class LibraryTests
 		Assert.Equal((3, 3, 1, false), (ticks, timer.currentCount, completes, timer.running));
 		timer.reset();
 		Assert.Equal(0, timer.currentCount);
+		Timer once = new Timer(40, 1);
+		once.start();
 		timer.start();
 		Engine.Frames(3);
-		Assert.Equal((1, true), (timer.currentCount, timer.running));
+		Assert.Equal((1, false, 1, true), (once.currentCount, once.running, timer.currentCount, timer.running));
 	}
 
 	[Fact]
@@ -74,6 +84,13 @@ public class LibraryTests
 		Assert.Equal((10f, false), (value, complete));
 		tween.update(1f);
 		Assert.True(complete);
+		complete = false;
+		tween.update(1f);
+		TweenLite stopped = new TweenLite(0f, 10f, 2f, v => value = v);
+		stopped.addEventListener(CustomEvent.COMPLETE, e => complete = true);
+		stopped.stop();
+		stopped.update(1f);
+		Assert.False(complete);
 		new TweenLite(0, 10, 2f, v => value = v).update(1f);
 		Assert.Equal(5, value);
 		new TweenLite(Vector3.zero, new Vector3(2, 4, 6), 2f, v => value = v).update(1f);
@@ -135,7 +152,16 @@ public class LibraryTests
 		Assert.Equal((330f, 10f), (Utils.clampAngle(-30f), Utils.clampAngle(370f)));
 		Assert.Equal(Utils.PI2 - 1f, Utils.normalizeAngle(-1f), 5);
 		Assert.Equal(90f, Utils.normalizeAngle(450f, 360f));
-		Assert.True(Utils.parseVector3("(1.5, -2, 3)") == new Vector3(1.5f, -2, 3));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.True(Utils.parseVector3("(1.5, -2, 3)") == new Vector3(1.5f, -2, 3));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Matrix4x4 matrix = Matrix4x4.TRS(new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0), new Vector3(2, 3, 4));
 		Assert.True(Matrix4x4Utils.extractPosition(matrix) == new Vector3(1, 2, 3));
 		Assert.True(Quaternion.Angle(Quaternion.Euler(0, 90, 0), Matrix4x4Utils.extractRotation(matrix)) < 0.1f);

@@ -22,7 +22,8 @@ namespace branoren
 		}
 		
 		/// <summary>
-		/// Count is re-read on every pass, so listeners added during a dispatch also run.
+		/// Count is re-read on every pass, so listeners added during a dispatch also run. A listener
+		/// removed during its call shifts the rest down, so the same index is read again.
 		/// </summary>
 		public void dispatchEvent(CustomEvent customEvent)
 		{
@@ -30,7 +31,9 @@ namespace branoren
 			{
 				if(customEvent.isDefaultPrevented) return;
 				
-				this.listenerList[i].Invoke(customEvent);
+				Function listener = this.listenerList[i];
+				listener.Invoke(customEvent);
+				if(i < this.listenerList.Count && this.listenerList[i] != listener) i--;
 			}
 		}
 		

@@ -165,7 +165,11 @@ namespace branoren{
 		public void Update(){
 			for(int i = 0; i < timerList.Count; i++){
 				// Time.deltaTime follows Time.timeScale, so a time scale of 0 pauses every timer.
-				timerList[i].update(Time.deltaTime);
+				Timer timer = timerList[i];
+				timer.update(Time.deltaTime);
+				// A timer that stopped during its update shifts the rest down, so the same index is read
+				// again.
+				if(i < timerList.Count && timerList[i] != timer) i--;
 			}
 		}
 	}

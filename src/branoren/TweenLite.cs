@@ -60,8 +60,10 @@ namespace branoren {
 				tweenCallback(result);
 
 			}
-			else {
+			else if(isPlaying) {
 
+				// Sent once, when a playing tween has finished; a stopped tween sends none.
+				_isPlaying=false;
 				dispatchEvent(new CustomEvent("complete"));
 
 			}
