@@ -16,7 +16,7 @@ public class BonusManager : ObjectManager
 		for (int i = 0; i < probabilityScale.Length; ++i)
 		{
 			sum += probabilityScale[i];
-			if (sum > value)
+			if (sum >= value)
 			{
 				GameObject gameObject = ObjectPool.getInstance(prefabList[i]);
 				return gameObject;

@@ -29,7 +29,7 @@ public class FallingManager : ObjectManager
 		for (int i = 0; i < probabilityScale.Length; ++i)
 		{
 			sum += probabilityScale[i];
-			if (sum > value)
+			if (sum >= value)
 			{
 				GameObject gameObject = ObjectPool.getInstance(prefabList[i]);
 				gameObject.transform.parent = obstaclesTransform;

@@ -122,17 +122,17 @@ public class MainMenu : MenuBase
 					}
 					else
 					{
-						mainMenuButtonClick(false);
+						mainMenuButtonClick(true);
 					}
 				}
 				else
 				{
-					mainMenuButtonClick(false);
+					mainMenuButtonClick(true);
 				}
 			}
 			else
 			{
-				mainMenuButtonClick(false);
+				mainMenuButtonClick(true);
 			}
 		}
 		else

@@ -770,7 +770,7 @@ public class PlayerController : ObjectBase
 		_targetForce = force;
 		
 		// The distance is measured only along y, because x and z are zeroed.
-		_targetPosition.x = 0; position.x = 0; position.z = 0;
+		_targetPosition.x = 0; _targetPosition.z = 0; position.x = 0; position.z = 0;
 		_targetDistance = Vector3.Distance(_targetPosition, position);
 	
 		// Velocity blends 15% per step toward the target instead of adding force, which keeps

@@ -428,7 +428,7 @@ public class SkyscraperController:MonoBehaviour
 			// bonuses allowed is added at the front.
 			if(t.localPosition.y < position.y - 6)
 			{
-				itemList.RemoveAt(i);
+				itemList.RemoveAt(i--);
 				item.destroy();
 				ObjectPool.poolInstance(item.gameObject);
 				addItem(true);

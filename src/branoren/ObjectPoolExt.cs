@@ -52,6 +52,7 @@ namespace branoren {
 
 		public void OnEnable() {
 			
+			if(containerObject != null) return;
 			containerObject = new GameObject("objectPool");
 			pool = new Dictionary<string, List<GameObject>>();
 
