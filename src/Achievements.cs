@@ -205,14 +205,14 @@ public class Achievements
 	
 	public override string ToString()
 	{
-		string string2 = string.Empty;
+		string result = string.Empty;
 		foreach(KeyValuePair<string, IAchievement> elem in _achievementDict)
 		{
 			IAchievement a = elem.Value;
-			string2 += a.id + " " + a.percentCompleted + " " + a.completed + " " + a.lastReportedDate + "\n"; 
+			result += a.id + " " + a.percentCompleted + " " + a.completed + " " + a.lastReportedDate + "\n"; 
 		}
 		
-		return string2;
+		return result;
 	}
 }
 

@@ -254,8 +254,8 @@ public class MainMenu : MenuBase
 		String label = SettingManager.playerLastName + "\nYour Score: <color=white>" + NumberFormatter.format((long) SettingManager.score) + "</color>\nHighest Score: <color=white>" + NumberFormatter.format((long) SettingManager.getHighestScore()) + "</color>";
 		Transform panel_1 = highScoresResultTransform.FindChild("Panel_1");
 		Transform text = panel_1.FindChild("Text");
-		Text label_2 = text.GetComponent<Text>();
-		label_2.text = label;
+		Text labelText = text.GetComponent<Text>();
+		labelText.text = label;
 	}
 	
 	public void showHighScoresTop()
@@ -267,8 +267,8 @@ public class MainMenu : MenuBase
 		String label = "Congratulations!\nNew Top: <color=white>" + NumberFormatter.format((long) SettingManager.score) + "</color>";
 		Transform panel_1 = highScoresTopTransform.FindChild("Panel_1");
 		Transform text = panel_1.FindChild("Text");
-		Text label_2 = text.GetComponent<Text>();
-		label_2.text = label;
+		Text labelText = text.GetComponent<Text>();
+		labelText.text = label;
 	}
 	
 	/// <summary>
@@ -458,12 +458,12 @@ public class MainMenu : MenuBase
 		Transform music = optionsTransform.FindChild("MusicButton");
 		
 		Transform fx_label = fx.FindChild("Text");
-		Transform sounds_label2 = sounds.FindChild("Text");
-		Transform music_label2 = music.FindChild("Text");
+		Transform sounds_label = sounds.FindChild("Text");
+		Transform music_label = music.FindChild("Text");
 		
 		Text label_fx = fx_label.GetComponent<Text>();
-		Text label_sounds = sounds_label2.GetComponent<Text>();
-		Text label_music = music_label2.GetComponent<Text>();
+		Text label_sounds = sounds_label.GetComponent<Text>();
+		Text label_music = music_label.GetComponent<Text>();
 		
 		// A disabled option is drawn at half alpha (0.5), an enabled one fully black.
 		if (!SettingManager.fxEnabled)

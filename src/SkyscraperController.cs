@@ -200,7 +200,7 @@ public class SkyscraperController:MonoBehaviour
 		
 		// False only for the very first row. prevRow is null then, and rows read prevRow whenever
 		// obstacles are allowed.
-		bool __allowBonus = itemList.Count > 0;
+		bool allowObstacle = itemList.Count > 0;
 		
 		// Every 8th row (index 0, 8, 16…) also gets a RowBorder at the same height.
 		// SkyscraperRowCompound varies its element prefabs on the same 8 and 4 cadence.
@@ -252,7 +252,7 @@ public class SkyscraperController:MonoBehaviour
 		rowObject.transform.localRotation = Quaternion.identity;
 
 		SkyscraperRow row = rowObject.GetComponent<SkyscraperRow>();
-		row.init(probabilityScale, _rowIndex, allowBonus,  __allowBonus);
+		row.init(probabilityScale, _rowIndex, allowBonus,  allowObstacle);
 		
 		frontPosition.y += SkyscraperElement.itemSize.y;
 		

@@ -22,36 +22,36 @@ namespace branoren
 			// TOUCH INPUT HANDLING
 	        if(Input.touchCount > 0)
 	        {
-		        Touch o = Input.GetTouch(0);
+		        Touch touch = Input.GetTouch(0);
 		        
-		        if(o.phase == TouchPhase.Began)
+		        if(touch.phase == TouchPhase.Began)
 		        {
 	        		touchString = "TouchPhase.Began";
 	        		// Cleared on every new touch so a hit from an earlier touch cannot match.
 	        		_touchObject = null;
 	        		
-			        Ray ray = Camera.main.ScreenPointToRay(o.position);
+			        Ray ray = Camera.main.ScreenPointToRay(touch.position);
 				    RaycastHit hit;
 				    if (Physics.Raycast(ray, out hit)) {
 						_touchObject = hit.transform;
 					}
 				}
 				
-				if(o.phase == TouchPhase.Moved)
+				if(touch.phase == TouchPhase.Moved)
 				{
 					// Only moves of more than one pixel right and up change the label.
-					if(o.deltaPosition.x > 1 && o.deltaPosition.y > 1)
+					if(touch.deltaPosition.x > 1 && touch.deltaPosition.y > 1)
 					{
             			touchString = "TouchPhase.Moved";
 					}
             	}
 				
 				
-				if(o.phase == TouchPhase.Ended)
+				if(touch.phase == TouchPhase.Ended)
 				{
             		touchString = "TouchPhase.Ended";
 
-            		Ray ray = Camera.main.ScreenPointToRay(o.position);
+            		Ray ray = Camera.main.ScreenPointToRay(touch.position);
 				    RaycastHit hit;
 				    if (Physics.Raycast(ray, out hit)) {
 						
@@ -66,7 +66,7 @@ namespace branoren
 								// Avoids building an event when no listener is registered.
 								if(mouseController.willTrigger(MouseEvent.CLICK))
 								{
-									mouseController.dispatchEvent(new MouseEvent(MouseEvent.CLICK, o.position));
+									mouseController.dispatchEvent(new MouseEvent(MouseEvent.CLICK, touch.position));
 								}
 							}
 						}
