@@ -47,7 +47,7 @@ public class GlassController : SkyscraperElement
 			base.state = value;
 			
 			// reset
-			if (state == 100)
+			if (state == STATE_DEFAULT)
 			{
 			}
 			else
@@ -65,7 +65,7 @@ public class GlassController : SkyscraperElement
 		{
 			child.localPosition = new Vector3(0, 0, 0);
 			// child is null before Start has run, so the first enable only picks an interval.
-			state = 100; _collider.isTrigger = false;
+			state = STATE_DEFAULT; _collider.isTrigger = false;
 		}
 	}
 	
@@ -76,23 +76,23 @@ public class GlassController : SkyscraperElement
 		if (Time.timeScale == 0.0f)
 			return;
 		
-		// State 100 means closed and 102 means opened. The panel opens after interval seconds and
-		// closes at twice interval, when the counter resets.
-		if (state == 100)
+		// STATE_DEFAULT means closed and STATE_ACTIVATED means opened. The panel opens after
+		// interval seconds and closes at twice interval, when the counter resets.
+		if (state == STATE_DEFAULT)
 		{
 			child.localPosition = Vector3.Lerp(child.localPosition, originalPosition, JUMP_SPEED * Time.deltaTime);
 			
 			if (counter > interval)
-				state = 102;
+				state = STATE_ACTIVATED;
 		}
 		
-		if (state == 102)
+		if (state == STATE_ACTIVATED)
 		{
 			child.localPosition = Vector3.Lerp(child.localPosition, translatePosition, JUMP_SPEED * Time.deltaTime);
 			
 			if (counter > interval * 2)
 			{
-				state = 100;
+				state = STATE_DEFAULT;
 				counter = 0.0F;
 			}
 		}

@@ -295,7 +295,7 @@ public class PauseMenu : MenuBase
 		}
 		else
 		{
-			if (Input.GetMouseButtonDown(0))
+			if (Input.GetMouseButtonDown(MouseButton.LEFT_BUTTON))
 			{
 				pauseGame = !pauseGame;
 			}

@@ -489,15 +489,15 @@ public class PlayerController : ObjectBase
 	#region Die
 	
 	/// <summary>
-	/// State 101 marks the player as dead and makes repeat calls no-ops. Update and FixedUpdate
+	/// State.Dead marks the player as dead and makes repeat calls no-ops. Update and FixedUpdate
 	/// stop driving the player while in it.
 	/// </summary>
 	public void die(bool delay)
 	{
-		if (state == 101)
+		if (state == State.Dead)
 			return;
 		
-		state = 101;
+		state = State.Dead;
 		
 		// The bonus is removed first so its props and sounds are cleaned up before the fall.
 		if (activeBonus != BonusController.Type.None)
@@ -613,7 +613,7 @@ public class PlayerController : ObjectBase
 		if (UnityEngine.Time.timeScale == 0f) return;
 
 		// kill player
-		if (state == 101) return;
+		if (state == State.Dead) return;
 		
 		// level progression
 
@@ -741,7 +741,7 @@ public class PlayerController : ObjectBase
 	public void FixedUpdate() {
 
 		// kill player
-		if (state == 101) return;
+		if (state == State.Dead) return;
 
 		if (currentBonus == BonusController.Type.MagicDrink || _pushCounter > 0.0F)
 		{

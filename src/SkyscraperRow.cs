@@ -19,7 +19,7 @@ public class SkyscraperRow:MonoBehaviour
 	private int _index;
 	
 	[HideInInspector]
-	public int[] itemCounts = new int[4];
+	public int[] itemCounts = new int[SkyscraperElement.ItemCount];
 
 	/// <summary>
 	/// -1 means the row has no star.

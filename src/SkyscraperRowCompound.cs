@@ -174,8 +174,7 @@ public class SkyscraperRowCompound:SkyscraperRow
 				base.addBorderLeft(transform);
 			}
 			
-			// i == 4 is the last column, COLUMN_COUNT - 1.
-			if(i == 4)
+			if(i == COLUMN_COUNT - 1)
 			{
 				base.addBorderRight(transform);
 			}
