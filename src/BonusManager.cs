@@ -18,8 +18,7 @@ public class BonusManager : ObjectManager
 			sum += probabilityScale[i];
 			if (sum >= value)
 			{
-				GameObject gameObject = ObjectPool.getInstance(prefabList[i]);
-				return gameObject;
+				return ObjectPool.getInstance(prefabList[i]);
 			}
 		}
 		throw new UnityException("Cannot add item because of probability probabilityScale wrong data.");

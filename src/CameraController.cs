@@ -35,7 +35,6 @@ public class CameraController : MonoBehaviour
 	public void Start()
 	{
 		acceleration = new Vector3();
-		acceleration = new Vector3();
 		_targetPosition = new Vector3();
 		
 		player = SkyscraperController.instance.player;

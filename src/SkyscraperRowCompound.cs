@@ -104,7 +104,7 @@ public class SkyscraperRowCompound:SkyscraperRow
 						bonusObject.transform.parent = transform;					
 						bonusObject.transform.localPosition = bonusPosition;
 						
-						BonusController bonus = bonusObject.GetComponent<BonusController>();;
+						BonusController bonus = bonusObject.GetComponent<BonusController>();
 						
 						if(bonus.type == BonusController.Type.Star)
 						{

@@ -38,7 +38,7 @@ namespace branoren{
 				return (int)(_delay * 1000f);
 			}
 			set{
-				_delay = (float)value/(float)1000f;
+				_delay = value/1000f;
 			}
 		}
 
